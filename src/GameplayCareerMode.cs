@@ -80,6 +80,7 @@ public class GameplayCareerMode : BasePanel
 		AssignIngredientItemsToOptions(availableCupcakes,"cupcake", itemsInOption);
 
 		
+		currCountdownValue = 200;
 		StartCoroutine ( StartCountdown ());
 		// Must run after the order is built: the mirror keeps a copy so a wrong click can restore
 		// the full order.
@@ -94,7 +95,7 @@ public class GameplayCareerMode : BasePanel
 	public IEnumerator StartCountdown ()
 	{
 		// Runs until the value drops below zero, so the loss fires one tick after reaching zero;
-		// only a finished order resets the value.
+		// the first order and each finished one set the value to 200.
 		while ( currCountdownValue >= 0 )
 		{
 			yield return new WaitForSeconds (0.1f);
@@ -284,8 +285,8 @@ public class GameplayCareerMode : BasePanel
 				Singleton<SoundManager>.Instance.PlayTargetDoneSound();
 				tray.GetComponent<TweenPosition>().PlayForward(); 
 				DisableColliders();
-				ShowCoinParticles();
 				currScoreValue++;
+				ShowCoinParticles();
 				targetLb.text = currScoreValue + "/" + Singleton<GameManager>.Instance.CareerModeTarget;
 				Invoke("ShowNextOption",1.5f);
 				ticks[0].SetActive(true);

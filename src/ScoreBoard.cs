@@ -21,7 +21,8 @@ public class ScoreBoard : BasePanel
 
 			CheckValuesRelatedToModes();
 
-		if ( Singleton<GameManager>.Instance.isNewItemUnlocked)
+		// With no unlock left there are no days to count down.
+		if ( Singleton<GameManager>.Instance.isNewItemUnlocked || Singleton<GameManager>.Instance.UnlockItemIndex >= Singleton<GameManager>.Instance.numOfDaysToUnlockItems.Length)
 		{
 
 			itemUnlockLabel.transform.parent.gameObject.SetActive(false);
@@ -61,19 +62,18 @@ public class ScoreBoard : BasePanel
 
 		Singleton<GameManager>.Instance.TotalDaysCount ++;
 
-		// Checked in this order, any count above trainingdays gives BeginnerLevel first, so later
-		// branches are reached only for smaller counts.
-		if (Singleton<GameManager>.Instance.TotalDaysCount > Singleton<GameManager>.Instance.trainingdays)
+		// Checked from the highest threshold down, so each count gets the highest level it passed.
+		if (Singleton<GameManager>.Instance.TotalDaysCount > Singleton<GameManager>.Instance.midLevelDays)
 		{
-			Singleton<GameManager>.Instance.currDifficultyLevel =  GameManager.DifficultyLevel.BeginnerLevel;
+			Singleton<GameManager>.Instance.currDifficultyLevel =  GameManager.DifficultyLevel.AdvancedLevel;
 		}
 		else if (Singleton<GameManager>.Instance.TotalDaysCount > Singleton<GameManager>.Instance.beginnerDays)
 		{
 			Singleton<GameManager>.Instance.currDifficultyLevel =  GameManager.DifficultyLevel.MidLevel;
 		}
-		else if (Singleton<GameManager>.Instance.TotalDaysCount > Singleton<GameManager>.Instance.midLevelDays)
+		else if (Singleton<GameManager>.Instance.TotalDaysCount > Singleton<GameManager>.Instance.trainingdays)
 		{
-			Singleton<GameManager>.Instance.currDifficultyLevel =  GameManager.DifficultyLevel.AdvancedLevel;
+			Singleton<GameManager>.Instance.currDifficultyLevel =  GameManager.DifficultyLevel.BeginnerLevel;
 		}
 		else
 		{
