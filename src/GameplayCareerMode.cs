@@ -253,6 +253,13 @@ public class GameplayCareerMode : BasePanel
 		if ( itemsInOption.Count > 0 && int.Parse(item.name) == itemsInOption[0])
 		{
 			Singleton<SoundManager>.Instance.PlayItemSound(int.Parse(item.name)-1);
+			// A first pick during a wrong pick's 0.26 s fade clears the old pieces now, so the delayed
+			// destroy can't take the new one.
+			if ( isFirstTime )
+			{
+				CancelInvoke("DesctroyIceCreamsItems");
+				DesctroyIceCreamsItems();
+			}
 
 			itemTxt.mainTexture = Resources.Load<Texture>("items/" + item.name);
 			itemsInOption.RemoveAt(0);

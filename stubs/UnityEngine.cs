@@ -200,7 +200,12 @@ namespace UnityEngine
 
 		public void Invoke (string methodName, float time)
 		{
-			Engine.Schedule(this, time, () => GetType().GetMethod(methodName, AnyInstance).Invoke(this, null));
+			Engine.Schedule(this, time, () => GetType().GetMethod(methodName, AnyInstance).Invoke(this, null), methodName);
+		}
+
+		public void CancelInvoke (string methodName)
+		{
+			Engine.timers.RemoveAll(timer => timer.owner == this && timer.method == methodName);
 		}
 	}
 
@@ -372,16 +377,17 @@ namespace UnityEngine
 
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 
-		static List<(MonoBehaviour owner, long due, Action action)> timers = new List<(MonoBehaviour, long, Action)>();
+		// An Invoke's timer keeps its method's name, so that CancelInvoke finds it.
+		internal static List<(MonoBehaviour owner, long due, Action action, string method)> timers = new List<(MonoBehaviour, long, Action, string)>();
 
 		static long Milliseconds (float seconds)
 		{
 			return (long)Math.Round(seconds * 1000);
 		}
 
-		internal static void Schedule (MonoBehaviour owner, float seconds, Action action)
+		internal static void Schedule (MonoBehaviour owner, float seconds, Action action, string method = null)
 		{
-			timers.Add((owner, time + Milliseconds(seconds), action));
+			timers.Add((owner, time + Milliseconds(seconds), action, method));
 		}
 
 		// Runs the routine to its next yield: WaitForSeconds resumes it when the wait is over, any
