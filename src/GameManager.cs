@@ -18,7 +18,7 @@ public class GameManager : MonoBehaviour
 
 	public GameMode gameMode;
 
-	public int numOfIceCreams, currScoreTimerMode;
+	public int numOfCupcakes, currScoreTimerMode;
 
 	// Days won, the day's goal, and the next item of itemsToUnlock.
 	public int TotalDaysCount, CareerModeTarget = 3, UnlockItemIndex;

@@ -48,7 +48,7 @@ public class GameplayCareerMode : BasePanel
 		MRUtilities.Instance.HideCrossPromoBanner();
 		Singleton<SoundManager>.Instance.StopOneShotGameLoop();
 		Singleton<GameManager>.Instance.gameMode = GameManager.GameMode.CareerMode;
-		Singleton<GameManager>.Instance.numOfIceCreams = 0;
+		Singleton<GameManager>.Instance.numOfCupcakes = 0;
 		Singleton<GameManager>.Instance.currScoreTimerMode = 0;
 		transparentImage.GetComponent<TweenAlpha>().PlayForward ();
 
@@ -257,8 +257,8 @@ public class GameplayCareerMode : BasePanel
 			// destroy can't take the new one.
 			if ( isFirstTime )
 			{
-				CancelInvoke("DesctroyIceCreamsItems");
-				DesctroyIceCreamsItems();
+				CancelInvoke("DestroyCupcakeItems");
+				DestroyCupcakeItems();
 			}
 
 			itemTxt.mainTexture = Resources.Load<Texture>("items/" + item.name);
@@ -323,7 +323,7 @@ public class GameplayCareerMode : BasePanel
 	}
 	void ShowNextOption ()
 	{
-		Singleton<GameManager>.Instance.numOfIceCreams++;
+		Singleton<GameManager>.Instance.numOfCupcakes++;
 		Singleton<SoundManager>.Instance.StopInGameLoop();
 		isFirstTime = true;
 		depthVlaue =7 ;
@@ -378,11 +378,11 @@ public class GameplayCareerMode : BasePanel
 		}
 		// The delay lets the scale and alpha tweens play before the children are destroyed and the
 		// tweens reset.
-		Invoke("DesctroyIceCreamsItems",0.26f);
+		Invoke("DestroyCupcakeItems",0.26f);
 		
 	}
 	
-	void DesctroyIceCreamsItems ()
+	void DestroyCupcakeItems ()
 	{
 		NGUITools.DestroyChildren(Cupcake.transform);
 		Cupcake.GetComponent<TweenScale>().ResetToBeginning();
