@@ -20,7 +20,7 @@ public class GameplayCareerMode : BasePanel
 	[HideInInspector]
 	public int currCountdownValue, currTargetValue, currScoreValue;
 
-	int depthVlaue = 7;
+	int depthValue = 7;
 
 	public UILabel timerLb, targetLb, scoreLb, dayLb, goalLb, endServiceLb, scoreAddLb, expressionLb;
 
@@ -326,7 +326,7 @@ public class GameplayCareerMode : BasePanel
 		Singleton<GameManager>.Instance.numOfCupcakes++;
 		Singleton<SoundManager>.Instance.StopInGameLoop();
 		isFirstTime = true;
-		depthVlaue =7 ;
+		depthValue =7 ;
 		ticks[0].SetActive(false);
 		clockFiller.fillAmount = 1;
 		currCountdownValue = 200;
@@ -365,7 +365,7 @@ public class GameplayCareerMode : BasePanel
 	/// </summary>
 	void PressedWrongOption ()
 	{
-		depthVlaue =7 ;
+		depthValue =7 ;
 		ticks[0].SetActive(false);
 		isFirstTime = true;
 		Cupcake.GetComponent<TweenScale>().PlayForward();
