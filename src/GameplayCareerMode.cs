@@ -11,7 +11,7 @@ public class GameplayCareerMode : BasePanel
 
 	int  availableItemsCount, currentOption, rndIndex,availableAdonsCount ,availableIcingCount ,availableCupcakesCount,availableSyrupsCount ,	availableSprinklesCount;
 	
-	GameObject itemClone,itemClone2;
+	GameObject itemClone,coinParticlesClone;
 
 	List<int> itemsInOption, itemsInOptionMirror, rndList;
 
@@ -469,10 +469,10 @@ public class GameplayCareerMode : BasePanel
 		scoreAddLb.GetComponent<TweenPosition>().PlayForward();
 		scoreAddLb.GetComponent<TweenScale>().ResetToBeginning();
 		scoreAddLb.GetComponent<TweenScale>().PlayForward();
-		itemClone2 = NGUITools.AddChild (this.gameObject, coinParticles);
-		itemClone2.transform.localPosition = new Vector3(0f, 558f, 0f);
-		itemClone2.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
-		itemClone2.SetActive (true);
+		coinParticlesClone = NGUITools.AddChild (this.gameObject, coinParticles);
+		coinParticlesClone.transform.localPosition = new Vector3(0f, 558f, 0f);
+		coinParticlesClone.transform.localRotation = Quaternion.Euler(90f, 0f, 0f);
+		coinParticlesClone.SetActive (true);
 	}
 
 	void GameLost ()
